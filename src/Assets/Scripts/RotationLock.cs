@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RotationLock : MonoBehaviour {
+
+    void LateUpdate()
+    {
+        transform.rotation = Quaternion.identity;
+    }
+}
