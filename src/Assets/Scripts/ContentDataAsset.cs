@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ContentDataAsset : ScriptableObject
+{
+    public Sprite[] content;
+    public int[] lockedItems;
+}
