@@ -81,6 +81,22 @@ public class HandSceneManager : MonoBehaviour
         }
     }
 
+    public void SelectNailShape(int buttonIndex)
+    {
+        if (nailShapeSprites.lockedItems[buttonIndex] == 1)
+        {
+            return;
+        }
+        GlobalVariables.currentNailShape = buttonIndex;
+        SetNailShape();
+    }
+
+    public void SelectFinger(int fingerIndex)
+    {
+        GlobalVariables.currentFingerIndex = fingerIndex;
+        Application.LoadLevel("GameplayFinger");
+    }
+
     public void ResetNailShapesAndTextures()
     {
         for (int a = 0; a < decosHolders.Length; a++)
