@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GlobalVariables;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,11 +15,11 @@ public class GameTests
 
     public GameTests()
     {
-        GlobalVariables.currentSkin = GlobalVariables.currentNailShape = 0;
-        GlobalVariables.currentBracelet = null;
-        GlobalVariables.savedRings = new Sprite[5];
-        GlobalVariables.nailTextures = new Texture2D[5];
-        GlobalVariables.nailDecoDataPerFinger = new List<NailDecorationData>[5];
+        currentSkin = currentNailShape = 0;
+        currentBracelet = null;
+        savedRings = new Sprite[5];
+        nailTextures = new Texture2D[5];
+        nailDecoDataPerFinger = new List<NailDecorationData>[5];
         typeof(PlayerPrefs).GetField("strings", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<string, string>());
         Host.Start();
     }
@@ -29,8 +30,8 @@ public class GameTests
 
     static void StartWithAPaintedNail(int finger)
     {
-        GlobalVariables.nailTextures[finger] = Painted();
-        GlobalVariables.nailDecoDataPerFinger[finger] = new List<NailDecorationData> { new NailDecorationData() };
+        nailTextures[finger] = Painted();
+        nailDecoDataPerFinger[finger] = new List<NailDecorationData> { new NailDecorationData() };
         Host.Start();
     }
 
@@ -42,8 +43,8 @@ public class GameTests
     [Fact]
     public void StartShowsTheSavedHandAndHintsAfterFiveQuietSeconds()
     {
-        GlobalVariables.currentSkin = GlobalVariables.currentNailShape = 1;
-        GlobalVariables.savedRings[2] = GlobalVariables.currentBracelet = new Sprite { name = "Gold" };
+        currentSkin = currentNailShape = 1;
+        savedRings[2] = currentBracelet = new Sprite { name = "Gold" };
         PlayerPrefs.SetString("nailshapes", "0100");
         StartWithAPaintedNail(3);
         Shows("Hand image=Hand1 size 300x400", "Nail4 image=NailShapes1", "Texture texture=Painted", "Texture texture=DefaultNail", "Deco image=", "Ring image=Gold", "Bracelet image=Gold", "Lock1");
@@ -77,7 +78,7 @@ public class GameTests
         Do("Canvas ShowSelectionPopUp 1");
         Shows("Button3 image=Rings3");
         Hides("Button4");
-        GlobalVariables.currentSelectionGroup = new ContentDataAsset { name = "Shoes" };
+        currentSelectionGroup = new ContentDataAsset { name = "Shoes" };
         System.IO.StringWriter log = new System.IO.StringWriter();
         System.Console.SetOut(log);
         Do("Canvas/SelectionPopUp SelectionButtonClick 0");
@@ -99,7 +100,7 @@ public class GameTests
     [Fact]
     public void ARingIsPlacedReplacedAndCleared()
     {
-        GlobalVariables.savedRings[0] = new Sprite { name = "Gold" };
+        savedRings[0] = new Sprite { name = "Gold" };
         Host.Start();
         Choose(1, 3);
         Shows("Rings state=RingsSelect", "Ring0 image=Rings3(off)", "Ring1 image=Rings3");
@@ -117,8 +118,12 @@ public class GameTests
         Do("HandSceneManager ToggleCopyNailsMode", "HandSceneManager CopyNailButton 0", "HandSceneManager CopyNailButton 0");
         Assert.Equal(Color.white, GameObject.Find("Arrow0").GetComponent<Image>().color);
         Do("HandSceneManager CopyNailButton 0", "HandSceneManager CopyNailButton 4");
-        Assert.Same(GlobalVariables.nailTextures[0], hand.nailImageHolders[4].texture);
+        Assert.Same(nailTextures[0], hand.nailImageHolders[4].texture);
         Assert.Equal(1, hand.decosHolders[4].childCount);
+        Do("HandSceneManager SelectFinger 4");
+        Choose(3, 2);
+        Assert.NotSame(nailTextures[0], paintEngine.tex);
+        Assert.Single(nailDecoDataPerFinger[0]);
     }
 
     [Fact]
@@ -159,8 +164,8 @@ public class GameTests
     [InlineData(2, -10)]
     public void TappingANailPaintsItWithinItsShape(int shape, int drawPointY)
     {
-        GlobalVariables.currentNailShape = shape;
-        GlobalVariables.nailTextures[4] = Painted();
+        currentNailShape = shape;
+        nailTextures[4] = Painted();
         Do("HandSceneManager SelectFinger 4");
         Shows("PaintEngine texture=Painted", $"DrawPoint at (0, {drawPointY})");
     }
@@ -179,7 +184,7 @@ public class GameTests
     [Fact]
     public void AStickerIsStampedInsideTheNailOnly()
     {
-        GlobalVariables.currentNailShape = 1;
+        currentNailShape = 1;
         Do("HandSceneManager SelectFinger 0");
         Choose(1, 0);
         Assert.Equal(0.5f, paintEngine.tex.GetPixel(100, 280).r);
@@ -201,7 +206,7 @@ public class GameTests
     [Fact]
     public void TheTextureResetsAndDrawingTurnsOff()
     {
-        GlobalVariables.nailTextures[0] = Painted();
+        nailTextures[0] = Painted();
         Do("HandSceneManager SelectFinger 0", "PaintSetUpManager ResetTexture", "PaintSetUpManager SetDrawEnabled false");
         Shows("PaintEngine texture=NailBase");
         Assert.False(paintEngine.drawEnabled);

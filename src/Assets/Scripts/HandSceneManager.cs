@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 using UnityEngine.UI;
 using AdvancedMobilePaint;
 
@@ -339,7 +340,7 @@ public class HandSceneManager : MonoBehaviour
             if (GlobalVariables.nailTextures[selectedNailIndex] != null)
             {
                 nailImageHolders[buttonIndex].texture = GlobalVariables.nailTextures[selectedNailIndex];
-                GlobalVariables.nailTextures[buttonIndex] = GlobalVariables.nailTextures[selectedNailIndex];
+                GlobalVariables.nailTextures[buttonIndex] = Instantiate(GlobalVariables.nailTextures[selectedNailIndex]);
             }
             else
             {
@@ -366,7 +367,7 @@ public class HandSceneManager : MonoBehaviour
             Destroy(decosHolders[currentNail].GetChild(i).gameObject);
         }
 
-        GlobalVariables.nailDecoDataPerFinger[currentNail] = GlobalVariables.nailDecoDataPerFinger[copyNail];
+        GlobalVariables.nailDecoDataPerFinger[currentNail] = GlobalVariables.nailDecoDataPerFinger[copyNail]?.ToList();
 
         if (GlobalVariables.nailDecoDataPerFinger[currentNail] != null)
         {
