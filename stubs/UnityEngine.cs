@@ -72,7 +72,7 @@ public class Object
         return clone;
     }
 
-    public static T Instantiate<T>(T original) where T : Object => (T)original.MemberwiseClone();
+    public static T Instantiate<T>(T original) where T : Texture2D => (T)original.MemberwiseClone();
     public static void Destroy(Object obj) => Application.destroyed.Add((GameObject)obj);
 }
 
